@@ -2,7 +2,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -92,7 +91,7 @@ namespace MarsRoover
             cameraViewMatrix = Matrix.CreateLookAt(cameraPosition, player.position, Vector3.Up);
             cameraProjectionMatrix = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(45), graphics.GraphicsDevice.Viewport.AspectRatio, 1.0f, 10000.0f);
 
-            graphics.GraphicsDevice.RenderState.CullMode = CullMode.None;
+            graphics.GraphicsDevice.RasterizerState = RasterizerState.CullNone;
         }
         /// <summary>
         /// UnloadContent will be called once per game and is the place to unload

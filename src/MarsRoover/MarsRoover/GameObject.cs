@@ -28,9 +28,8 @@ namespace MarsRoover
         protected void Init(GraphicsDevice graphics)
         {
             this.graphics = graphics;
-            effect = new BasicEffect(graphics, null);
-            vertexDeclaration = new VertexDeclaration(
-                graphics, VertexPositionColor.VertexElements);
+            effect = new BasicEffect(graphics);
+            vertexDeclaration = VertexPositionColor.VertexDeclaration;
             vertexBuffer = new VertexBuffer(graphics, typeof(VertexPositionColor),
                 vertices.Length, BufferUsage.WriteOnly);
             vertexBuffer.SetData(vertices);
@@ -41,24 +40,19 @@ namespace MarsRoover
 
         public void Draw()
         {
-            graphics.Vertices[0].SetSource(vertexBuffer, 0,
-                VertexPositionColor.SizeInBytes);
-            graphics.VertexDeclaration = vertexDeclaration;
+            graphics.SetVertexBuffer(vertexBuffer);
             graphics.Indices = indexBuffer;
 
-            effect.Begin();
             foreach(EffectPass pass in effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
                 graphics.DrawIndexedPrimitives(PrimitiveType.TriangleList, 
                     0, // baseVertex, 
                     0, // minVertexIndex, 
                     vertices.Length, // numVertices, 
                     0, // startIndex, 
                     indices.Length / 3); // primitiveCount
-                pass.End();
             }
-            effect.End();
         }
 
     }
