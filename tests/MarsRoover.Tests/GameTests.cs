@@ -27,7 +27,7 @@ namespace MarsRoover.Tests
         static void WithGame(Action<Game1, List<Keys>> test)
         {
             ExceptionDispatchInfo failure = null;
-            using ManualResetEventSlim done = new ManualResetEventSlim();
+            ManualResetEventSlim done = new ManualResetEventSlim();
             gameThreadWork.Add(() =>
             {
                 try
