@@ -98,6 +98,8 @@ namespace MarsRoover.Tests
                 Assert.Equal(6, player.children.OfType<Wheel>().Count());
                 Assert.Equal(5, Field<Hill[]>(game, "hills").Length);
                 Assert.Equal(100, Field<Hill[]>(game, "mountains").Length);
+                // The meshes wind their faces both ways, so they are drawn without back-face culling.
+                Assert.Equal(CullMode.None, game.GraphicsDevice.RasterizerState.CullMode);
                 Assert.Contains(Color.OrangeRed, backBuffer.pixels);
                 // The rover is grey; the hills and mountains shade from orange-red to maroon.
                 Assert.Contains(backBuffer.pixels, pixel => pixel.R == pixel.G && pixel.G == pixel.B);
