@@ -201,7 +201,7 @@ namespace MarsRoover
 
         private void CheckRotateWheel(GameObject wheel)
         {
-            wheel.rotation.Y = MathHelper.Clamp(wheel.rotation.Y, player.rotation.Y - (float)MathHelper.Pi / 6, player.rotation.Y + (float)MathHelper.Pi / 6);
+            wheel.rotation.Y = MathHelper.Clamp(wheel.rotation.Y, player.rotation.Y - MathHelper.Pi / 6, player.rotation.Y + MathHelper.Pi / 6);
         }
 
         private void MoveWheels(GameObject[] wheels)

@@ -17,7 +17,7 @@ namespace MarsRoover
                 children[i].position.Y = position.Y+2;
             }
             position.Y = 10;
-            scale = (float)0.9;
+            scale = 0.9f;
         }
 
         void InitializeVertices()

@@ -10,7 +10,7 @@ namespace MarsRoover
             InitializeVertices();
             InitializeIndices();
             Init(graphics);
-            scale = (float)0.6;
+            scale = 0.6f;
         }
 
         void InitializeVertices()
