@@ -8,22 +8,14 @@ namespace MarsRoover
         public Hill(GraphicsDevice graphics)
         {
             vertices = new VertexPositionColor[8];
-            Vector3 vector = new Vector3(-5, 0, -5);
-            vertices[0] = new VertexPositionColor(vector, Color.OrangeRed);
-            vector = new Vector3(5, 0, -5);
-            vertices[1] = new VertexPositionColor(vector, Color.OrangeRed);
-            vector = new Vector3(-5, 0, 5);
-            vertices[2] = new VertexPositionColor(vector, Color.OrangeRed);
-            vector = new Vector3(5, 0, 5);
-            vertices[3] = new VertexPositionColor(vector, Color.OrangeRed);
-            vector = new Vector3(-2, 3, -2);
-            vertices[4] = new VertexPositionColor(vector, Color.Maroon);
-            vector = new Vector3(2, 3, -2);
-            vertices[5] = new VertexPositionColor(vector, Color.Maroon);
-            vector = new Vector3(-2, 3, 2);
-            vertices[6] = new VertexPositionColor(vector, Color.Maroon);
-            vector = new Vector3(2, 3, 2);
-            vertices[7] = new VertexPositionColor(vector, Color.Maroon);
+            vertices[0] = new VertexPositionColor(new Vector3(-5, 0, -5), Color.OrangeRed);
+            vertices[1] = new VertexPositionColor(new Vector3(5, 0, -5), Color.OrangeRed);
+            vertices[2] = new VertexPositionColor(new Vector3(-5, 0, 5), Color.OrangeRed);
+            vertices[3] = new VertexPositionColor(new Vector3(5, 0, 5), Color.OrangeRed);
+            vertices[4] = new VertexPositionColor(new Vector3(-2, 3, -2), Color.Maroon);
+            vertices[5] = new VertexPositionColor(new Vector3(2, 3, -2), Color.Maroon);
+            vertices[6] = new VertexPositionColor(new Vector3(-2, 3, 2), Color.Maroon);
+            vertices[7] = new VertexPositionColor(new Vector3(2, 3, 2), Color.Maroon);
 
             indices = new short[36];
             indices[0] = 0;
